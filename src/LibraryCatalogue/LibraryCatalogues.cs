@@ -110,10 +110,14 @@ namespace Scope_Library.LibraryCatalogue
                 var req = WebRequest.CreateHttp(GlobalClass.cataloguepdfurl + serverimgFile);
                 req.UserAgent = GlobalClass.WebUserAgent;
 
-                Image img = Image.FromStream(req.GetResponse().GetResponseStream());
+                // The response is closed, so that its connection goes back for the next image.
+                using (var response = req.GetResponse())
+                {
+                    Image img = Image.FromStream(response.GetResponseStream());
 
-                img.Save(imgFile);
-                return img;
+                    img.Save(imgFile);
+                    return img;
+                }
             }
             catch (Exception ex)
             {
