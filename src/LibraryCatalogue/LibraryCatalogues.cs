@@ -32,8 +32,10 @@ namespace Scope_Library.LibraryCatalogue
 
         public void updateCatalogueEncoded(bool CatalogueEncoded)
         {
-
-
+            foreach (Catalogue cat in Data.SelectMany(l => l.Catelogues))
+            {
+                cat.notEncoded = !CatalogueEncoded;
+            }
         }
 
 
