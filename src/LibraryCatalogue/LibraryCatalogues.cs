@@ -90,7 +90,7 @@ namespace Scope_Library.LibraryCatalogue
 
                             // A failed download is logged and returns null without saving, so it
                             // is retried on the next run and the loop carries on.
-                            downloadimage(cat.DisplayImage, imgFileName);
+                            downloadimage(cat.DisplayImage, imgFileName)?.Dispose();
                         }
                         pos++;
                         bw.ReportProgress((int)((pos / total) * 100));
