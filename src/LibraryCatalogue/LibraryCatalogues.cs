@@ -168,11 +168,11 @@ namespace Scope_Library.LibraryCatalogue
                 string localFile = "";
                 foreach (var fav in Favourites)
                 {
-                    var catalouge = ReturnCatalogue(fav.CatalogueId);
+                    var catalogue = ReturnCatalogue(fav.CatalogueId);
 
                     // A favourite is kept only if its catalogue is still in Data and its document
                     // is cached.
-                    if (catalouge != null && pdffileexists(catalouge.CatalogueFile, ref localFile))
+                    if (catalogue != null && pdffileexists(catalogue.CatalogueFile, ref localFile))
                     {
                         newFavourites.Add(fav);
                     }
@@ -225,12 +225,12 @@ namespace Scope_Library.LibraryCatalogue
                 {
                     DirectoryInfo dirinfo = new DirectoryInfo(GlobalClass.documentLibraryFolder);
 
-                    foreach (var scopefil in dirinfo.GetFiles("*.scope"))
+                    foreach (var scopeFile in dirinfo.GetFiles("*.scope"))
                     {
                         bool Deletefiles = false;
                         // A local "x.scope" is matched to the first catalogue whose CatalogueFile
                         // contains "x.pdf", a substring match, not an exact one.
-                        var cat = ReturnCatalogue(scopefil.Name.Replace(".scope", ".pdf"));
+                        var cat = ReturnCatalogue(scopeFile.Name.Replace(".scope", ".pdf"));
                         if (cat == null)
                         {
                             Deletefiles = true;  // if null catalogue does not exist in database
@@ -244,7 +244,7 @@ namespace Scope_Library.LibraryCatalogue
 
                             {
                                 // A file created before the server's update time is stale.
-                                if (scopefil.CreationTime < updatedon)
+                                if (scopeFile.CreationTime < updatedon)
                                 {
                                     Deletefiles = true; // pdf has been update    
                                 }
@@ -258,15 +258,15 @@ namespace Scope_Library.LibraryCatalogue
                         {
                             // The image name comes from the .scope file's stem, so it is deleted
                             // along with its document.
-                            var imageFile = Path.Combine(GlobalClass.documentLibraryImagesFolder, Path.GetFileNameWithoutExtension(scopefil.Name) + GlobalClass.documentLibraryFileType);
+                            var imageFile = Path.Combine(GlobalClass.documentLibraryImagesFolder, Path.GetFileNameWithoutExtension(scopeFile.Name) + GlobalClass.documentLibraryFileType);
 
                             if (File.Exists(imageFile))
                             {
                                 File.Delete(imageFile);
                             }
-                            if (File.Exists(scopefil.FullName))
+                            if (File.Exists(scopeFile.FullName))
                             {
-                                scopefil.Delete();
+                                scopeFile.Delete();
                             }
 
 
