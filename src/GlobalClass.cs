@@ -284,8 +284,8 @@ namespace Scope_Library
                 {
                     GlobalClass.initialise();
 
-                    Loading Lload = new Loading();
-                    Lload.ShowDialog();
+                    Loading loading = new Loading();
+                    loading.ShowDialog();
 
                     if (GlobalClass.lc != null)
                     {
